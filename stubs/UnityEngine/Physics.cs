@@ -36,8 +36,11 @@ public class BoxCollider : Collider
         return transform.position + center + new Vector3(size.x * s.x, size.y * s.y, size.z * s.z) * f;
     }
 
-    internal bool Overlaps(BoxCollider b) =>
-        Min.x < b.Max.x && b.Min.x < Max.x && Min.y < b.Max.y && b.Min.y < Max.y && Min.z < b.Max.z && b.Min.z < Max.z;
+    internal bool Overlaps(BoxCollider b)
+    {
+        Vector3 min = Min, max = Max, bMin = b.Min, bMax = b.Max;
+        return min.x < bMax.x && bMin.x < max.x && min.y < bMax.y && bMin.y < max.y && min.z < bMax.z && bMin.z < max.z;
+    }
 }
 
 public class Collision
