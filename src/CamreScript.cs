@@ -14,7 +14,11 @@ public class CamreScript : MonoBehaviour
         // shake the camara when the missiles are fire
 
         if (Time.timeScale >= 1 && RocketSoldierAI.isRocketFire)
+        {
+            // Taking the flag gives one shake for each hit.
+            RocketSoldierAI.isRocketFire = false;
             Invoke(nameof(Shake), .1f);
+        }
     }
     public virtual void Shake()
     {

@@ -8,11 +8,10 @@ public class RocketCollision : MonoBehaviour
     
     public virtual void OnCollisionEnter(Collision collision)
     {
-        // Touching the player destroys the first "Rocket(Clone)" the scene search finds, which
-        // need not be the rocket that hit, and flags a fire through the shared static.
+        // Touching the player destroys this rocket and flags a fire through the shared static.
         if (collision.collider.tag == "tagMyFPS" )
         {
-            UnityEngine.Object.Destroy(GameObject.Find("Rocket(Clone)"));
+            UnityEngine.Object.Destroy(gameObject);
             RocketSoldierAI.isRocketFire = true;
         }
     }

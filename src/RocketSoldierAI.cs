@@ -41,11 +41,12 @@ public class RocketSoldierAI : MonoBehaviour
 
     public Transform[] standingLocationOnDeck;
     /// <summary>
-    /// Static and shared by all rocket soldiers; each Start replaces it with a fresh all-true
-    /// array, so a later soldier's Start frees every spot the earlier soldiers had taken.
+    /// Static and shared by all rocket soldiers; the first Start makes it all true, and a spot
+    /// stays taken until its soldier is destroyed.
     /// </summary>
     [NonSerialized] public static bool[] islocationVacantOnDeck;
     public Vector3 locationOnDeck;
+    private int locationIndexOnDeck = -1;
     
     public int health = 100;
     public bool dieOnce = false;
@@ -58,7 +59,8 @@ public class RocketSoldierAI : MonoBehaviour
         dieOnce = false;
         
         // Must run before GetRandomStandingLocationOnDeck, which indexes this array.
-        InitializeLocationVacancy();
+        if (islocationVacantOnDeck == null)
+            InitializeLocationVacancy();
         
         tempspeed = localSpeed;
         
@@ -74,6 +76,13 @@ public class RocketSoldierAI : MonoBehaviour
                 tran.gameObject.GetComponent<TrailRenderer>().time = 0;
 
         locationOnDeck = GetRandomStandingLocationOnDeck();
+        locationIndexOnDeck = Array.FindIndex(standingLocationOnDeck, spot => spot.position.Equals(locationOnDeck));
+    }
+
+    public virtual void OnDestroy()
+    {
+        if (locationIndexOnDeck >= 0)
+            islocationVacantOnDeck[locationIndexOnDeck] = true;
     }
 
     public virtual void Update()
@@ -127,7 +136,7 @@ public class RocketSoldierAI : MonoBehaviour
 
     public virtual void HideRocket()
     {
-        UnityEngine.Object.Destroy(GameObject.Find("Rocket(Clone)"));
+        UnityEngine.Object.Destroy(prefebRL);
     }
 
     public virtual void Attack()
@@ -208,8 +217,7 @@ public class RocketSoldierAI : MonoBehaviour
                             model.animation.Stop(moveAnim.name);
                             model.animation[attackAnim.name].layer = 2;
                             model.animation.Play(attackAnim.name);
-                            // Two seconds later HideRocket destroys the first "Rocket(Clone)"
-                            // found, not necessarily this copy.
+                            // Two seconds later HideRocket destroys this copy.
                             Invoke("HideRocket", 2);
                         }
                         else

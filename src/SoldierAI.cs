@@ -19,6 +19,7 @@ public class SoldierAI : MonoBehaviour
 
 	public Transform model;
 	private float tempspeed;
+	private RigidbodyConstraints tempconstraints;
 	public float localSpeed = 0.8f;
 	public GameManager pauseCheck;
 	
@@ -33,6 +34,7 @@ public class SoldierAI : MonoBehaviour
     public virtual void Start()
 	{
         tempspeed = localSpeed;
+        tempconstraints = rigidbody.constraints;
         model.animation[moveAnim.name].wrapMode = WrapMode.Loop;
         model.animation[attackAnim.name].wrapMode = WrapMode.Once;
 		
@@ -61,7 +63,7 @@ public class SoldierAI : MonoBehaviour
 
 				// A soldier playing a dying clip stops walking and does not turn toward the
 				// player.
-				if (model.transform.animation.IsPlaying("Daying_on_belt") || model.transform.animation.IsPlaying("Daying_squat"))
+				if (model.transform.animation.IsPlaying("Daying_on_belt") || model.transform.animation.IsPlaying("MRG_Daying_squat") || model.transform.animation.IsPlaying("Daying_squat"))
 					model.animation.Stop(moveAnim.name);
 				else
 				{
@@ -101,6 +103,7 @@ public class SoldierAI : MonoBehaviour
 				
 				model.animation[attackAnim.name].layer = -1;
 				localSpeed = tempspeed;
+				rigidbody.constraints = tempconstraints;
 			}
 			
 		}

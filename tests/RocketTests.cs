@@ -10,10 +10,14 @@ public class RocketTests : SceneTest
     public void RocketSoldiersTakeDeckSpotsAndFireAtOnceAndEveryTenSeconds()
     {
         Start(2);
+        Start(2);
         var soldier = GameObject.Find("RocketSoldier1");
         var ai = soldier.GetComponent<RocketSoldierAI>();
         var animation = soldier.GetComponent<Animation>();
         Assert.Contains(ai.locationOnDeck, Enumerable.Range(1, 12).Select(Spot));
+        // Each soldier keeps its own spot, and those of the level's first start were freed with it.
+        Assert.NotEqual(ai.locationOnDeck, GameObject.Find("RocketSoldier2").GetComponent<RocketSoldierAI>().locationOnDeck);
+        Assert.Equal(10, RocketSoldierAI.islocationVacantOnDeck.Count(vacant => vacant));
         GameObject.FindGameObjectWithTag("tagMyFPS").tag = "Untagged";
 
         Assert.True(Until(() => animation.IsPlaying("attack"), 2));
@@ -80,17 +84,17 @@ public class RocketTests : SceneTest
     public void ARocketHittingTheHelicopterShakesTheCameraThenItIsPutBack()
     {
         Start(2);
+        GameObject.Find("RocketSoldier2").active = false;
         var camera = GameObject.Find("Main Camera").transform;
         var home = camera.localPosition;
-        Assert.True(Until(() => RocketSoldierAI.isRocketFire, 3));
+        Assert.True(Until(() => Count("Shake Camera") == 1, 3));
 
-        Engine.Run(0.2f);
-        Assert.Contains("Shake Camera", output.ToString());
+        Engine.Run(0.1f);
         Assert.NotEqual(home, camera.localPosition);
         Assert.True(MathF.Abs(camera.localPosition.x) <= 0.3f && camera.localPosition.y == home.y);
 
-        RocketSoldierAI.isRocketFire = false;
         Engine.Run(1);
+        Assert.Equal(1, Count("Shake Camera"));
         Assert.Contains("Back to orignal position", output.ToString());
         Assert.Equal(home, camera.localPosition);
         Assert.Equal(new Vector3(-0.0170173f, 1.294332f, -0.1130926f), GameObject.Find("heliInterier").transform.localPosition);

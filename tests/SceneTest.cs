@@ -13,6 +13,7 @@ public abstract class SceneTest
         File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
         Engine.Reset();
         (GameManager.isPause, GameManager.MAX_HEALTH, Menu.isQuit, RocketSoldierAI.isRocketFire) = (false, 100, false, false);
+        RocketSoldierAI.islocationVacantOnDeck = null;
         Application.platform = RuntimePlatform.LinuxPlayer;
         Console.SetOut(output);
         Scenes.Register();

@@ -19,23 +19,33 @@ public class SoldierTests : SceneTest
         Assert.True(Until(() => GameObject.Find("Flame(Clone)"), 6));
         Assert.True(Vector3.Distance(soldier.transform.position, spot) <= 0.1f);
         Assert.True(soldier.GetComponent<Animation>().IsPlaying("attack"));
+        Assert.Equal(RigidbodyConstraints.FreezeAll, soldier.rigidbody.constraints);
         Engine.Run(0.1f);
         Assert.False(GameObject.Find("Flame(Clone)"));
         var health = GameManager.MAX_HEALTH;
         Engine.Frame();
         Assert.Equal(health - 0.08f, GameManager.MAX_HEALTH, 3);
         Assert.True(Until(() => GameObject.Find("Flame(Clone)"), 1.1f));
+
+        GameObject.Find("PlayerSpot1").transform.position = spot + new Vector3(0, 0, -2);
+        Engine.Frame();
+        Assert.Equal(RigidbodyConstraints.None, soldier.rigidbody.constraints);
     }
 
     [Fact]
-    public void PausedSoldiersStopAndAtNoHealthTheyIdleWithTheFireMuted()
+    public void DyingOrPausedSoldiersStopAndAtNoHealthTheyIdleWithTheFireMuted()
     {
         Start(2);
         Engine.Run(3.1f);
         var soldier = GameObject.Find("FlameSoldier1");
         var animation = soldier.GetComponent<Animation>();
-        GameManager.isPause = true;
+        animation.AddClip(new AnimationClip { name = "MRG_Daying_squat", length = 2 }, "MRG_Daying_squat");
+        animation.Play("MRG_Daying_squat");
         var position = soldier.transform.position;
+        Engine.Frame();
+        Assert.Equal(position, soldier.transform.position);
+
+        GameManager.isPause = true;
         Engine.Run(1);
         Assert.Equal(position, soldier.transform.position);
         Assert.False(animation.IsPlaying("walk"));

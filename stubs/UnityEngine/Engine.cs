@@ -88,6 +88,7 @@ public class GameObject : Object
 
     internal void Remove()
     {
+        components.OfType<MonoBehaviour>().Where(b => b).ToList().ForEach(b => b.Send("OnDestroy"));
         destroyed = true;
         Engine.objects.Remove(this);
         components.ForEach(c => c.destroyed = true);
