@@ -24,7 +24,7 @@ public class CamreScript : MonoBehaviour
     {
         print("Shake Camera");
 
-        iTweenClass.ShakePosition(gameObject, new Vector3(0.3f, 0, 0), cameraShakeFactor);
+        iTween.ShakePosition(gameObject, new Vector3(0.3f, 0, 0), cameraShakeFactor);
         Invoke(nameof(CameraRepositioning), 0.5f);
     }
     /// <summary>

@@ -1,7 +1,7 @@
 // Stands in for the iTween tweening plugin: ShakePosition only.
 using UnityEngine;
 
-public class iTweenClass : MonoBehaviour
+public class iTween : MonoBehaviour
 {
     static readonly System.Random random = new();
     Vector3 origin, amount;
@@ -10,10 +10,10 @@ public class iTweenClass : MonoBehaviour
     // A new shake of an object that is still shaking goes on from where that shake began.
     public static void ShakePosition(GameObject target, Vector3 amount, float time)
     {
-        var shake = target.GetComponent<iTweenClass>();
+        var shake = target.GetComponent<iTween>();
         if (!shake)
         {
-            shake = target.AddComponent<iTweenClass>();
+            shake = target.AddComponent<iTween>();
             shake.origin = target.transform.localPosition;
         }
         shake.amount = amount;
