@@ -173,22 +173,22 @@ public class Menu : MonoBehaviour
 	
 	public virtual void  LoadMyResources ()
 	{
-		mainMenuBtnBG = ((Texture2D)(Resources.Load("buttonsBg",typeof(Texture2D))));
-		missionBtn = ((Texture)(Resources.Load("Play_Btn",typeof(Texture))));
-		helpBtn = ((Texture)(Resources.Load("helpBtn",typeof(Texture))));
-		helpText = ((Texture)(Resources.Load("HelpScreen",typeof(Texture))));
-		instructionBG = ((Texture)(Resources.Load("instructionBG",typeof(Texture))));
-		musicOnText = ((Texture)(Resources.Load("Music_On_Btn",typeof(Texture))));
-		musicOffText = ((Texture)(Resources.Load("Music_Off_Btn",typeof(Texture))));
-		texShare = ((Texture)(Resources.Load("Share_Btn",typeof(Texture))));
-		texApp = ((Texture)(Resources.Load("more_apps_btn",typeof(Texture))));
-		texSoundOn = ((Texture)(Resources.Load("Sound_On_Btn",typeof(Texture))));
-		texSoundOff = ((Texture)(Resources.Load("Sound_Off_Btn",typeof(Texture))));
+		mainMenuBtnBG = (Texture2D)Resources.Load("buttonsBg",typeof(Texture2D));
+		missionBtn = (Texture)Resources.Load("Play_Btn",typeof(Texture));
+		helpBtn = (Texture)Resources.Load("helpBtn",typeof(Texture));
+		helpText = (Texture)Resources.Load("HelpScreen",typeof(Texture));
+		instructionBG = (Texture)Resources.Load("instructionBG",typeof(Texture));
+		musicOnText = (Texture)Resources.Load("Music_On_Btn",typeof(Texture));
+		musicOffText = (Texture)Resources.Load("Music_Off_Btn",typeof(Texture));
+		texShare = (Texture)Resources.Load("Share_Btn",typeof(Texture));
+		texApp = (Texture)Resources.Load("more_apps_btn",typeof(Texture));
+		texSoundOn = (Texture)Resources.Load("Sound_On_Btn",typeof(Texture));
+		texSoundOff = (Texture)Resources.Load("Sound_Off_Btn",typeof(Texture));
 		
-		texTitle = ((Texture)(Resources.Load("texTitle",typeof(Texture))));
-		texBG = ((Texture)(Resources.Load("texBG",typeof(Texture))));
-		texQuit = ((Texture)(Resources.Load("texQuit",typeof(Texture))));
-		texTryMe = ((Texture)(Resources.Load("texTryMe",typeof(Texture))));
+		texTitle = (Texture)Resources.Load("texTitle",typeof(Texture));
+		texBG = (Texture)Resources.Load("texBG",typeof(Texture));
+		texQuit = (Texture)Resources.Load("texQuit",typeof(Texture));
+		texTryMe = (Texture)Resources.Load("texTryMe",typeof(Texture));
 	}
 	
 	public virtual IEnumerator  Load ()

@@ -104,7 +104,7 @@ public class RocketSoldierAI : MonoBehaviour
                 model.eulerAngles = new Vector3(0, model.eulerAngles.y, 0);
 
                 Vector3 localDirection = model.TransformDirection(0, 0, localSpeed);
-                rigidbody.MovePosition(new Vector3(rigidbody.position.x, rigidbody.position.y, rigidbody.position.z) + localDirection * Time.deltaTime);
+                rigidbody.MovePosition(rigidbody.position + localDirection * Time.deltaTime);
 
                 model.animation.Play(moveAnim.name);
                 
@@ -203,7 +203,7 @@ public class RocketSoldierAI : MonoBehaviour
                         rocketObject = tran.gameObject;
                         rocketObject.transform.localScale = new Vector3(0.5f, 0.4f, 0.3f);
                         prefebRL = (GameObject) UnityEngine.Object.Instantiate(
-                            (UnityEngine.Object) rocketObject,
+                            rocketObject,
                             rocketPostion.transform.position,
                             rocketPostion.transform.rotation);
 

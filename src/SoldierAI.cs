@@ -71,7 +71,7 @@ public class SoldierAI : MonoBehaviour
 						Quaternion.LookRotation(player.position - model.position), Time.deltaTime * 9);
 					model.eulerAngles = new Vector3(0, model.eulerAngles.y, 0);
 					Vector3 localDirection = model.TransformDirection(0, 0, localSpeed);
-					rigidbody.MovePosition(new Vector3(rigidbody.position.x, rigidbody.position.y, rigidbody.position.z) + localDirection * Time.deltaTime);
+					rigidbody.MovePosition(rigidbody.position + localDirection * Time.deltaTime);
 
 					model.animation.Play(moveAnim.name);
 				
@@ -120,7 +120,7 @@ public class SoldierAI : MonoBehaviour
             && model.animation.IsPlaying("MRG_Daying_squat") == false 
             && model.animation.IsPlaying("Daying_squat") == false )
 		{
-			prefabAttackEffect = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) flame, posGo.transform.position,
+			prefabAttackEffect = (GameObject) UnityEngine.Object.Instantiate(flame, posGo.transform.position,
 			posGo.transform.rotation);
 		}
 
